@@ -9,10 +9,10 @@ namespace Example
     // where the hero's punches fly: y 0.6 standing, 3.6 flying.
     static class Bosses
     {
-        static readonly int[] Stages_ = { 4, 8, 12, 16, 20, 21, 22 };
+        static readonly int[] BossStages = { 4, 8, 12, 16, 20, 21, 22 };
         const float Away = Stages.Away;
 
-        public static bool IsBoss(int stage) => Stages_.Contains(stage);
+        public static bool IsBoss(int stage) => BossStages.Contains(stage);
 
         public static void Build(int stage)
         {

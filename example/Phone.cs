@@ -111,7 +111,7 @@ namespace Example
             else button.press();
         }
 
-        public void Wait(float seconds)
+        void Wait(float seconds)
         {
             for (int i = (int)Math.Round(seconds / Frame); i > 0 && !Quit; i--) Engine.Step(Frame);
             if (Quit) Print("quit");

@@ -99,7 +99,7 @@ namespace Example
 
             var canvas = Example.Build.Ui("Canvas", null).transform;
             var hearts = Enumerable.Range(1, 3).Select(i => Example.Build.Image("Heart" + i, canvas, Color.white)).ToArray();
-            GameObject Button(string name) { var go = Example.Build.Ui(name, canvas); go.AddComponent<Image>(); return go; }
+            GameObject Button(string name, Transform parent = null) { var go = Example.Build.Ui(name, parent ?? canvas); go.AddComponent<Image>(); return go; }
             var left = Button("LeftMoveButton");
             var right = Button("RightMoveButton");
             var punch = Button("PunchButton");
@@ -189,13 +189,11 @@ namespace Example
             return new Kit
             {
                 player = player, hero = hero.transform, body = body.transform, back = back, continuePanel = group,
-                continueButton = Button("ContinueButton").Also(b => b.transform.SetParent(continuePanel.transform)),
-                continueBack = Button("BackButton").Also(b => b.transform.SetParent(continuePanel.transform)),
+                continueButton = Button("ContinueButton", continuePanel.transform),
+                continueBack = Button("BackButton", continuePanel.transform),
                 black = Example.Build.BlackPanel(canvas),
             };
         }
-
-        static T Also<T>(this T value, Action<T> action) { action(value); return value; }
 
         // The stage manager, added last, and the buttons that call it.
         public static T Finish<T>(Kit kit, int stage, object fields) where T : StageManager

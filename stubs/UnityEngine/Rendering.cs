@@ -36,12 +36,7 @@ namespace UnityEngine
         public static Sprite Create(string name, Vector2 size) => new Sprite { name = name, size = size };
     }
 
-    public class Renderer : Component
-    {
-        public bool enabled { get; set; } = true;
-    }
-
-    public class SpriteRenderer : Renderer
+    public class SpriteRenderer : Component
     {
         public Color color { get; set; } = Color.white;
         public Sprite sprite { get; set; }

@@ -15,6 +15,7 @@ namespace Game.Tests
             play.Do("wait 1", "tap start", "wait 1.5");
             Assert.Equal("stages shown: 1 2 3", play.Line("stages shown"));
             Assert.Equal("stages marked: 2", play.Line("stages marked"));
+            Assert.Equal("scroll 0.00", play.Line("scroll"));
         }
 
         [Fact]

@@ -48,7 +48,7 @@ namespace Game.Tests
             Assert.True(play.Until(() => play.Hero().Hearts == 2, 15f, 1f / 60f));
             Assert.Contains("se PlayerDamaged", play.Log);
             play.Do("wait 0.05");
-            Assert.NotEqual("x 0.00", string.Join(" ", play.Line("camera").Split(' ').Skip(12).Take(2)));
+            Assert.NotEqual(0f, Play.Num(play.Line("camera").Split(" at x ")[1].Split(' ')[0]));
             var blinks = Enumerable.Range(0, 60).Select(_ => { play.Do("wait 0.0166"); return play.Hero().Hidden; }).ToList();
             Assert.Contains(true, blinks);
             Assert.Contains(false, blinks);
