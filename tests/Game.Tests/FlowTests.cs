@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -31,7 +32,7 @@ namespace Game.Tests
             var first = new Play();
             first.Enter(1);
             first.Fight(Danger.None, 40f, punch: Danger.EnemyNear);
-            Assert.Equal(3, first.Hero()?.Hearts ?? 3);
+            Assert.Equal("StageSelect", first.Scene);
 
             var again = new Play(first.Save);
             again.Do("wait 1", "tap start", "wait 1.5");
@@ -45,7 +46,7 @@ namespace Game.Tests
             var play = new Play();
             play.Enter(23);
             Assert.Contains("load 24 Tutorial", play.Log);
-            var texts = new System.Collections.Generic.List<string>();
+            var texts = new List<string>();
             play.Fight(Danger.None, 14f, punch: Danger.EnemyNear, until: () =>
             {
                 var text = play.Line("text TutorialText");
