@@ -130,7 +130,6 @@ namespace Game.Tests
         public void Boss_2_shows_its_true_body_after_two_punches_on_its_shadow_and_breaks_apart()
         {
             var play = Enter(8);
-            play.Walk("right", -3f);
             float firstDamageAt = 0f;
             FightToZero(play, Bosses.World2, -3f, (boss, _) => { if (boss.Hp < 1f && firstDamageAt == 0f) firstDamageAt = boss.Y; });
             Assert.InRange(firstDamageAt, 1.2f, 2f);
