@@ -159,6 +159,7 @@ public class EnemyManager : MonoBehaviour
 
             // まだ開始していない
             arrayEnemy[i].isStarting = false;
+            arrayEnemy[i].isLiving = true;
 
             // 復活経過時間はゼロ
             arrayCountTime[i] = 0;

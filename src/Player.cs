@@ -166,6 +166,7 @@ public class Player : MonoBehaviour
 		isMove = false;
 		isDirectionLeft = true;
 		isFlying = false;
+		isRising = false;
 		isDamaged = false;
 
 		// Collision is turned back on here because damage and death leave it off.

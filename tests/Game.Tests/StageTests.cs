@@ -65,13 +65,20 @@ namespace Game.Tests
         {
             var play = new Play();
             play.Enter(1);
-            Assert.True(play.Until(() => play.Line("continue") == "continue 1.00", 60f, 0.5f));
+            // The last heart goes while rising, just after a punch has taken an enemy.
+            play.Do("wait 9.55", "tap fly", "wait 0.06667", "tap punch", "wait 1.38333");
+            Assert.Equal(0, play.Hero().Hearts);
             var mark = play.Mark;
             play.Do("tap continue", "wait 1.2");
             Assert.Contains("bgm NormalStage 0.90", play.Since(mark));
             Assert.StartsWith("hero x -6.50 y 0.60 body 0.00 hearts 3", play.Line("hero"));
             Assert.Equal("continue off", play.Line("continue"));
             Assert.True(play.Shows("punch"));
+            // The first fly rises, and the enemy taken before the loss waits for its start time.
+            play.Do("tap fly", "wait 1");
+            Assert.Equal(3f, play.Hero().Body);
+            play.Do("wait 1.3");
+            Assert.Equal(10f, play.Thing("RudoruhanaMakka1").X);
 
             play.Do("tap back", "wait 1");
             Assert.Contains("bgm fade NormalStage", play.Since(mark));
