@@ -245,7 +245,7 @@ namespace Example
             var bigEyes = new[] { Face("LeftBigEye", -0.5f, 0.4f, 0.5f), Face("RightBigEye", 0.5f, 0.4f, 0.5f) };
             var beak = Face("Beak", 0f, 0f, 0.35f);
             var moon = Part(null, "Moon", 6f, 7.5f, 1.5f, 1.5f);
-            var beam = Hazard(null, "Beam", 0f, 4f, 0.1f, 10f);
+            var beam = Hazard(null, "Beam", 0f, 9f, 0.1f, 0.2f);
             Set(boss, new
             {
                 maxHp = 600f,
@@ -264,7 +264,7 @@ namespace Example
                 angleReadyFloat = 90f, secReadyFloat = 0.4f, heightScreenOutsideTop = 12f, heightScreenOutsideBottom = -3f, widthInsideAndOutside = 2f, secFallAndFloat = 1f,
                 colorMoon = Rgb(1f, 0.95f, 0.6f), SprRenMoon = moon.GetComponent<SpriteRenderer>(),
                 SprRenLeftEye = bigEyes[0].GetComponent<SpriteRenderer>(), SprRenRightEye = bigEyes[1].GetComponent<SpriteRenderer>(), SprRenBeak = beak.GetComponent<SpriteRenderer>(),
-                TransBeam = beam.transform, heightBodyScreenOutsideTop = 12f, scaleBeamChangedY = 1f, secChangeScaleY = 0.5f,
+                TransBeam = beam.transform, heightBodyScreenOutsideTop = 12f, scaleBeamChangedY = 90f, secChangeScaleY = 0.5f,
                 scaleBeamChangedX = 20f, secChangeScaleX = 0.3f, positionXBeam = 3.5f, secIntervalFire = 1f, secFall = 1f,
             });
             return boss;
