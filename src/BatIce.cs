@@ -108,14 +108,14 @@ public class BatIce : EnemyOneHp
         if (transform.position.x >= 0f)
         {
             // Heads to the nearer side at 0.125 s per unit. For example, positionXStanby 8 at x 2
-            // takes 0.75 s. The escape tween has no ID.
+            // takes 0.75 s.
             distance = (data.positionXStanby - transform.position.x) * 0.125f;
-            transform.DOMoveX(data.positionXStanby, distance).SetEase(Ease.Linear);
+            transform.DOMoveX(data.positionXStanby, distance).SetEase(Ease.Linear).SetId(tweenID_escape);
         }
         else
         {
             distance = (transform.position.x + data.positionXStanby) * 0.125f;
-            transform.DOMoveX(-1f * data.positionXStanby, distance).SetEase(Ease.Linear);
+            transform.DOMoveX(-1f * data.positionXStanby, distance).SetEase(Ease.Linear).SetId(tweenID_escape);
         }
     }
 }

@@ -126,6 +126,7 @@ public class BossWorld5 : Boss
     {
         DOTween.Kill(tweenID_move);
         DOTween.Kill(tweenID_sideMove);
+        DOTween.Kill(tweenID_diedHund);
 
         objectLefthand.StopDOTween();
         objectRighthand.StopDOTween();

@@ -203,7 +203,7 @@ public class BossWorld6 : Boss
     private void FireBeam()
     {
         ColliderBeam.enabled = true; //当たり判定をオン
-        Vector3 newVec = TransBeam.localScale;
+        Vector3 newVec = TransBeam.localPosition;
         Sequence sequence = DOTween.Sequence();
         sequence.Append(TransBeam.DOScaleY(heightChangeScale, 0.4f)) //長さを整える
             .AppendInterval(3f) //タメ
@@ -328,8 +328,8 @@ public class BossWorld6 : Boss
             .Join(arrayTransArms[2].DOMoveY(-3f, 0.125f))
             .Join(SprRenAnchorArms.DOFade(0f, 0.125f));
         // In the beam attack the boss is already at x 0 on the ground, so it skips leaving the
-        // screen and recentring.
-        if (beforeAtackPattern != 1)
+        // screen and recentring; once Wait has moved it off x 0 after the beam, it recentres.
+        if (beforeAtackPattern != 1 || transform.position.x != 0f)
         {
             //今の攻撃が攻撃１Beamではなかったら上がる
             sequence.Append(transform.DOMoveY(heightScreenOutsideTop, 0.4f).OnComplete(ReadyFinish))

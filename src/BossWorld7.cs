@@ -442,7 +442,7 @@ public class BossWorld7 : Boss {
 
         // The beam is set 10 wide but is only visible once its y scale grows. The SetPositionBeam
         // helpers set y back to 0 between shots, so the beam is hidden while it moves.
-        TransBeam.localScale = new Vector3(10f, 1f, 1f);
+        TransBeam.localScale = new Vector3(10f, 0f, 1f);
 
         Sequence sequence = DOTween.Sequence();
 

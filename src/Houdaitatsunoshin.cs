@@ -119,14 +119,15 @@ public class Houdaitatsunoshin : EnemyOneHp
 
     public override void StartEscape()
     {
-        // Both loops stop. The bullet shrinks only if it is out. These tweens have no ID.
+        // Both loops stop. The bullet shrinks only if it is out. These tweens take tweenID_move.
         StopAllDOTween();
         if (isFiring)
         {
-            TransBullet.DOScale(Vector3.zero, 0.25f);
+            TransBullet.DOScale(Vector3.zero, 0.25f).SetId(tweenID_move);
         }
         Sequence s = DOTween.Sequence();
         s.Append(TransUpperJaw.DOLocalMoveY(data.positionYUpperJawStanby, 0.25f).SetEase(Ease.Linear))
-        .Append(transform.DOMoveY(data.positionYStanby, 0.25f).SetEase(Ease.Linear));
+        .Append(transform.DOMoveY(data.positionYStanby, 0.25f).SetEase(Ease.Linear))
+        .SetId(tweenID_move);
     }
 }

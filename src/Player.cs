@@ -519,6 +519,7 @@ public class Player : MonoBehaviour
 		if (isFlying)
 		{
 			isRising = false;
+			DOTween.Kill(tweenID_flyAndFall);
 
 			float i = TransBody.localPosition.y - posYDefaultBody;
 			// Any flight ends in a fall before the walk off screen; the walk tween is appended

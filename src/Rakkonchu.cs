@@ -118,7 +118,7 @@ public class Rakkonchu : EnemyOverTwoHp
         StopAllDOTween();
 
         distance = data.positionYStanby - transform.position.y;
-        // Rises at 0.125 seconds per unit; this tween has no id, so StopAllDOTween cannot stop it.
-        transform.DOMoveY(data.positionYStanby, distance * 0.125f).SetEase(Ease.Linear);
+        // Rises at 0.125 seconds per unit under tweenID_rise, so StopAllDOTween stops it too.
+        transform.DOMoveY(data.positionYStanby, distance * 0.125f).SetEase(Ease.Linear).SetId(tweenID_rise);
     }
 }

@@ -28,8 +28,8 @@ public class TutorialText : MonoBehaviour
         {
           myText.text = arrayTutorialString[0];
           Sequence seq = DOTween.Sequence().OnComplete(OnCompleteFadeOut).SetLoops(-1);
-          // Appends one cycle per index from 1 to Length-2; for example, 4 strings give 2 cycles.
-          for(int i = 1; i < arrayTutorialString.Length-1;i++)
+          // Appends one cycle per index from 1 to Length-1; for example, 4 strings give 3 cycles.
+          for(int i = 1; i < arrayTutorialString.Length;i++)
           {
              seq.AppendInterval(intervalFadeOut).Append(myText.DOFade(0f,secFadeInAndOut).OnComplete(OnCompleteFadeOut)).Append(myText.DOFade(1f,secFadeInAndOut));
           }

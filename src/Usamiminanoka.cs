@@ -42,6 +42,7 @@ public class Usamiminanoka : EnemyOverTwoHp
     {
         // データから体力
         hp = data.maxHp;
+        isEscaping = false;
         // 初期座標をランダムで
         if (Random.Range(0, 2) == 1)
         {

@@ -34,6 +34,7 @@ public class Usaminomushi : EnemyOverTwoHp
     {
         // データから体力
         hp = data.maxHp;
+        isEscaping = false;
         // 左右どちらから移動を始めるか決める
         if (Random.Range(0, 2) == 1)
         {
@@ -123,8 +124,8 @@ public class Usaminomushi : EnemyOverTwoHp
     }
 
     /// <summary>
-    /// The escape jump has no id, so StopAllDOTween cannot kill it; it lands at y 0.45 whatever the
-    /// stand-by height.
+    /// The escape jump carries tweenID_jump, so StopAllDOTween kills it too; it lands at y 0.45
+    /// whatever the stand-by height.
     /// </summary>
     private void Escape()
     {
@@ -144,7 +145,8 @@ public class Usaminomushi : EnemyOverTwoHp
                 1,
                 secEscape
             )
-            .SetEase(Ease.Linear);
+            .SetEase(Ease.Linear)
+            .SetId(tweenID_jump);
         }
         // 右側
         else
@@ -159,7 +161,8 @@ public class Usaminomushi : EnemyOverTwoHp
                 1,
                 secEscape
              )
-            .SetEase(Ease.Linear);
+            .SetEase(Ease.Linear)
+            .SetId(tweenID_jump);
         }
     }
 

@@ -189,7 +189,15 @@ namespace Game.Tests
         {
             var play = Enter(22);
             Assert.Equal("bgm UraBossStage 0.90", play.Line("bgm"));
-            FightToZero(play, Bosses.World7, -5.25f);
+            // The boss seeds the random numbers from the clock; this seed's attacks include the beam.
+            UnityEngine.Random.InitState(6);
+            float beamAtTop = -1f;
+            FightToZero(play, Bosses.World7, -5.25f, (boss, things) =>
+            {
+                if (boss.Y > 11.9f && beamAtTop < 0f) beamAtTop = things.Single(t => t.Name == "Beam").ScaleY;
+            });
+            // Only the beam attack lifts the boss off the top; its beam waits there at y scale 0.
+            Assert.Equal(0f, beamAtTop);
             Assert.True(play.Until(() => play.Hero().X == 11f, 30f));
             Assert.True(play.Until(() => play.Scene == "Ending", 4f));
             play.Do("wait 0.1");

@@ -1,5 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests
@@ -63,6 +66,16 @@ namespace Game.Tests
             }, texts.Take(5));
             Assert.Contains("se EnemyDied", play.Log);
             Assert.Equal("Tutorial", play.Scene);
+
+            // Two strings take turns as well.
+            var two = new GameObject("TwoTexts").AddComponent<Text>();
+            var cycle = two.gameObject.AddComponent<TutorialText>();
+            foreach (var (field, value) in new (string, object)[] { ("secFadeInAndOut", 0.5f), ("intervalFadeOut", 2f), ("arrayTutorialString", new[] { "A", "B" }) })
+                typeof(TutorialText).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cycle, value);
+            play.Do("wait 3");
+            Assert.Equal("B", two.text);
+            play.Do("wait 3");
+            Assert.Equal("A", two.text);
         }
     }
 }
