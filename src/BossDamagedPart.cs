@@ -53,11 +53,11 @@ public class BossDamagedPart : MonoBehaviour
             DOTween.Kill(tweenID_damageEffect, false);
             if (isWeakPoint == true)
             {
-                SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("BossWeakDamaged");
+                AudioManager.Instance.PlaySE("BossWeakDamaged");
             }
             else
             {
-                SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("BossDamaged");
+                AudioManager.Instance.PlaySE("BossDamaged");
             }
             
             objectBoss.Damage(damage);

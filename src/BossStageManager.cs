@@ -16,15 +16,15 @@ public class BossStageManager : StageManager
         // Stages 21 and 22 each have their own track. Every other boss stage shares "BossStage".
         if (stageNumber == 21)
         {
-            SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM("LastBossStage", 0.9f);
+            AudioManager.Instance.PlayBGM("LastBossStage", 0.9f);
         }
         else if (stageNumber == 22)
         {
-            SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM("UraBossStage", 0.9f);
+            AudioManager.Instance.PlayBGM("UraBossStage", 0.9f);
         }
         else
         {
-            SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM("BossStage", 0.9f);
+            AudioManager.Instance.PlayBGM("BossStage", 0.9f);
         }
     }
     protected override void Init()

@@ -33,7 +33,7 @@ public class EndingManager : MonoBehaviour
 
     private void Start()
     {
-        SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM("Ending", 0.9f);
+        AudioManager.Instance.PlayBGM("Ending", 0.9f);
 
         TextFinish.text = string.Empty;
 
@@ -84,7 +84,7 @@ public class EndingManager : MonoBehaviour
     {
         // Passing false stops the feet where they are instead of jumping to the end pose.
         DOTween.Kill(tweenID_walk, false);
-        SingletonMonoBehaviour<AudioManager>.Instance.FadeOutBGM(0.5f);
+        AudioManager.Instance.FadeOutBGM(0.5f);
 
         Sequence seq = DOTween.Sequence();
         // The closing text takes 5 s, holds 6 s, then the panel fades in before scene 1 loads.

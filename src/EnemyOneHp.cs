@@ -9,7 +9,7 @@ public class EnemyOneHp : Enemy
     {
         if (collision.tag == "Punch")
         {
-            SingletonMonoBehaviour<AudioManager>.Instance.PlaySE("EnemyDied");
+            AudioManager.Instance.PlaySE("EnemyDied");
             StopAllDOTween();
             myDeathEffect.Occur(transform.position);
             Manager.StartReborn(uniqueNumber);

@@ -51,7 +51,7 @@ public abstract class StageManager : MonoBehaviour
     }
     public void StageFinish()
     {
-        SingletonMonoBehaviour<AudioManager>.Instance.FadeOutBGM(0.9f);
+        AudioManager.Instance.FadeOutBGM(0.9f);
         isGameOver = true;
         isStageFinish = true;
         // Only clearing the newest unlocked stage unlocks the next, so replaying an older stage
@@ -100,7 +100,7 @@ public abstract class StageManager : MonoBehaviour
     }
     public void PushButtonBackStageSelect()
     {
-        SingletonMonoBehaviour<AudioManager>.Instance.FadeOutBGM(2.0f);
+        AudioManager.Instance.FadeOutBGM(2.0f);
         PanelBlack.gameObject.SetActive(true);
         Sequence SequenceBackStageSelect = DOTween.Sequence();
         // Tweens are stopped while the screen is black, before scene 1, the stage select, is

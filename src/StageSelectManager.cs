@@ -30,7 +30,7 @@ public class StageSelectManager : MonoBehaviour
 
     private void Start()
     {
-        SingletonMonoBehaviour<AudioManager>.Instance.PlayBGM("TitleAndStageSelect", 0.9f);
+        AudioManager.Instance.PlayBGM("TitleAndStageSelect", 0.9f);
         nextSceneNumber = -1;
         arrayRectTransButtonStage = new RectTransform[arrayGameObjectButtonStage.Length];
         arrayImageButtonStage = new Image[arrayGameObjectButtonStage.Length];
@@ -85,7 +85,7 @@ public class StageSelectManager : MonoBehaviour
     }
     public void PushButtonStart()
     {
-        SingletonMonoBehaviour<AudioManager>.Instance.FadeOutBGM(2.0f);
+        AudioManager.Instance.FadeOutBGM(2.0f);
         BlackPanel.gameObject.SetActive(true);
         BlackPanel.DOFade(1.0f, 0.5f).OnComplete(() =>
         {
