@@ -53,11 +53,11 @@ public class BossDamagedPart : MonoBehaviour
             DOTween.Kill(tweenID_damageEffect, false);
             if (isWeakPoint == true)
             {
-                AudioManager.Instance.PlaySE("BossWeakDamaged");
+                AudioManager.Instance.PlaySE(AUDIO.SE_BOSSWEAKDAMAGED);
             }
             else
             {
-                AudioManager.Instance.PlaySE("BossDamaged");
+                AudioManager.Instance.PlaySE(AUDIO.SE_BOSSDAMAGED);
             }
             
             objectBoss.Damage(damage);

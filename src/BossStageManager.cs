@@ -16,15 +16,15 @@ public class BossStageManager : StageManager
         // Stages 21 and 22 each have their own track. Every other boss stage shares "BossStage".
         if (stageNumber == 21)
         {
-            AudioManager.Instance.PlayBGM("LastBossStage", 0.9f);
+            AudioManager.Instance.PlayBGM(AUDIO.BGM_LASTBOSSSTAGE, 0.9f);
         }
         else if (stageNumber == 22)
         {
-            AudioManager.Instance.PlayBGM("UraBossStage", 0.9f);
+            AudioManager.Instance.PlayBGM(AUDIO.BGM_URABOSSSTAGE, 0.9f);
         }
         else
         {
-            AudioManager.Instance.PlayBGM("BossStage", 0.9f);
+            AudioManager.Instance.PlayBGM(AUDIO.BGM_BOSSSTAGE, 0.9f);
         }
     }
     protected override void Init()

@@ -263,7 +263,7 @@ public class BossWorld5Hand : MonoBehaviour
             // spark.
             if (hp > 1)
             {
-                AudioManager.Instance.PlaySE("EnemyDamaged", 0.0f);
+                AudioManager.Instance.PlaySE(AUDIO.SE_ENEMYDAMAGED, 0.0f);
 
                 hp -= 1;
 

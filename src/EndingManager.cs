@@ -33,7 +33,7 @@ public class EndingManager : MonoBehaviour
 
     private void Start()
     {
-        AudioManager.Instance.PlayBGM("Ending", 0.9f);
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_ENDING, 0.9f);
 
         TextFinish.text = string.Empty;
 

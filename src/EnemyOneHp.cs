@@ -9,7 +9,7 @@ public class EnemyOneHp : Enemy
     {
         if (collision.tag == "Punch")
         {
-            AudioManager.Instance.PlaySE("EnemyDied");
+            AudioManager.Instance.PlaySE(AUDIO.SE_ENEMYDIED);
             StopAllDOTween();
             myDeathEffect.Occur(transform.position);
             Manager.StartReborn(uniqueNumber);

@@ -40,7 +40,7 @@ public class EnemyOverTwoHp : Enemy
             // hp above 1 survives. For example, hp 3 flashes twice and dies on the third hit.
             if (hp > 1)
             {
-                AudioManager.Instance.PlaySE("EnemyDamaged");
+                AudioManager.Instance.PlaySE(AUDIO.SE_ENEMYDAMAGED);
                 hp--;
                 posDamageEffectMinX = this.transform.position.x - (sizeX * 0.5f);
                 posDamageEffectMaxX = this.transform.position.x + (sizeX * 0.5f);
@@ -65,7 +65,7 @@ public class EnemyOverTwoHp : Enemy
             }
             else
             {
-                AudioManager.Instance.PlaySE("EnemyDied");
+                AudioManager.Instance.PlaySE(AUDIO.SE_ENEMYDIED);
                 hp--;
                 // Hidden at once, because the killed flash tween may have left it partly visible.
                 SprRenDamageEffect.color = new Color(0f, 0f, 0f, 0f);

@@ -15,7 +15,7 @@ public abstract class NormalStageManager : StageManager
     public abstract void CountUp();
     protected override void PlayBGM()
     {
-        AudioManager.Instance.PlayBGM("NormalStage", 0.9f);
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_NORMALSTAGE, 0.9f);
     }
 
     /// <summary>

@@ -223,7 +223,7 @@ public class Player : MonoBehaviour
 
 			if (hp > 0)
 			{
-				AudioManager.Instance.PlaySE("PlayerDamaged", 0f);
+				AudioManager.Instance.PlaySE(AUDIO.SE_PLAYERDAMAGED, 0f);
 
 				// カメラの震える処理
 				Sequence sequenceShake = DOTween.Sequence();
@@ -357,7 +357,7 @@ public class Player : MonoBehaviour
 
 	void PlaySEWalk()
 	{
-		AudioManager.Instance.PlaySE("Walk", 0);
+		AudioManager.Instance.PlaySE(AUDIO.SE_WALK, 0);
 	}
 
 	// 左右移動ボタンを離したときの処理

@@ -30,7 +30,7 @@ public class StageSelectManager : MonoBehaviour
 
     private void Start()
     {
-        AudioManager.Instance.PlayBGM("TitleAndStageSelect", 0.9f);
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_TITLEANDSTAGESELECT, 0.9f);
         nextSceneNumber = -1;
         arrayRectTransButtonStage = new RectTransform[arrayGameObjectButtonStage.Length];
         arrayImageButtonStage = new Image[arrayGameObjectButtonStage.Length];

@@ -11,7 +11,7 @@ public class TitleManager : MonoBehaviour
 
     private void Start()
     {
-        AudioManager.Instance.PlayBGM("TitleAndStageSelect", 0.9f);
+        AudioManager.Instance.PlayBGM(AUDIO.BGM_TITLEANDSTAGESELECT, 0.9f);
         // With no save, only stage 1 is unlocked.
         Data.Instance.stageFlag = SaveData.GetInt("stageFlag",1);
         // The default is one false per stage, used when nothing is saved.
