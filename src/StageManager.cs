@@ -59,7 +59,7 @@ public abstract class StageManager : MonoBehaviour
         if (stageNumber == Data.Instance.stageFlag)
         {
             Data.Instance.stageFlag++;
-            SaveData.SetInt("stageFlag", Data.Instance.stageFlag);
+            SaveData.SetInt(Data.KEY_STAGEFLAG, Data.Instance.stageFlag);
             SaveData.Save();
         }
         // A clear with HP 3 counts as a full-health clear; tutorials are never recorded. Index is
@@ -69,7 +69,7 @@ public abstract class StageManager : MonoBehaviour
             Data.Instance.arraySpecialClear[stageNumber - 1] = true;
             List<bool> tmpList = new List<bool>(); ;
             tmpList.AddRange(Data.Instance.arraySpecialClear);
-            SaveData.SetList("specialClear", tmpList);
+            SaveData.SetList(Data.KEY_SPECIALCLEAR, tmpList);
             SaveData.Save();
         }
         objectPlayer.SetFalseRigidBodySimulated();

@@ -13,14 +13,14 @@ public class TitleManager : MonoBehaviour
     {
         AudioManager.Instance.PlayBGM(AUDIO.BGM_TITLEANDSTAGESELECT, 0.9f);
         // With no save, only stage 1 is unlocked.
-        Data.Instance.stageFlag = SaveData.GetInt("stageFlag",1);
+        Data.Instance.stageFlag = SaveData.GetInt(Data.KEY_STAGEFLAG,1);
         // The default is one false per stage, used when nothing is saved.
         List<bool> tmpList = new List<bool>(Data.Instance.arraySpecialClear.Length);
         for (int i = 0; i < Data.Instance.arraySpecialClear.Length;i++)
         {
             tmpList.Add(false);
         }
-        tmpList = SaveData.GetList("specialClear", tmpList);
+        tmpList = SaveData.GetList(Data.KEY_SPECIALCLEAR, tmpList);
         // The array is replaced by whatever was loaded, so its length can differ from the default.
         Data.Instance.arraySpecialClear = tmpList.ToArray();
         BlackPanel.gameObject.SetActive(true);

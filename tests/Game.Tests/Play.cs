@@ -33,8 +33,8 @@ namespace Game.Tests
         {
             var folder = NewFolder();
             Engine.SetSaveFolder(folder);
-            SaveData.SetInt("stageFlag", stageFlag);
-            SaveData.SetList("specialClear", Enumerable.Range(1, 22).Select(specialClears.Contains).ToList());
+            SaveData.SetInt(Data.KEY_STAGEFLAG, stageFlag);
+            SaveData.SetList(Data.KEY_SPECIALCLEAR, Enumerable.Range(1, 22).Select(specialClears.Contains).ToList());
             SaveData.Save();
             return folder;
         }
