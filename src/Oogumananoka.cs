@@ -115,9 +115,9 @@ public class Oogumananoka : EnemyOverTwoHp
         tempLocalPosition.x = data.positionXFootStanby;
         TransRightFoot.localPosition = tempLocalPosition;
 
-        Sequence mySequence2 = DOTween.Sequence();
+        Sequence mySequence = DOTween.Sequence();
         // Feet shuffle four times faster than walking and loop until tweenID_escape is killed.
-        mySequence2.Append(TransLeftFoot.DOLocalMoveX(TransRightFoot.localPosition.x, data.secWalk * 0.25f).SetEase(Ease.Linear))
+        mySequence.Append(TransLeftFoot.DOLocalMoveX(TransRightFoot.localPosition.x, data.secWalk * 0.25f).SetEase(Ease.Linear))
             .Join(TransRightFoot.DOLocalMoveX(TransLeftFoot.localPosition.x, data.secWalk * 0.25f).SetEase(Ease.Linear))
             .SetLoops(-1).SetId(tweenID_escape);
 

@@ -521,16 +521,16 @@ public class Player : MonoBehaviour
 			isRising = false;
 			DOTween.Kill(tweenID_flyAndFall);
 
-			float i = TransBody.localPosition.y - posYDefaultBody;
+			float height = TransBody.localPosition.y - posYDefaultBody;
 			// Any flight ends in a fall before the walk off screen; the walk tween is appended
 			// after it.
-			sequence.Append(TransBody.DOLocalMoveY(posYDefaultBody, i * rateFlySpeed).OnComplete(OnCompleteTweenFall));
+			sequence.Append(TransBody.DOLocalMoveY(posYDefaultBody, height * rateFlySpeed).OnComplete(OnCompleteTweenFall));
 		}
 
 		// Run time is 0.35 per unit left to x = 11; from x = 1 this is 3.5 s.
-		float tmp = 11 - transform.position.x;
+		float distance = 11 - transform.position.x;
 		sequence
-			.Append(transform.DOMoveX(11, tmp * 0.35f).SetEase(Ease.Linear).OnPlay(OnPlayStartWalkToScreenOutsideRight).OnComplete(OnCompleteWalkToScreenOutsideRight));
+			.Append(transform.DOMoveX(11, distance * 0.35f).SetEase(Ease.Linear).OnPlay(OnPlayStartWalkToScreenOutsideRight).OnComplete(OnCompleteWalkToScreenOutsideRight));
 	}			
 
     // ステージ終了後の歩く処理

@@ -190,9 +190,9 @@ public class Togemodokin : EnemyOneHp
         // カメラ内の座標
         float secEscape = 0;
 
-        Sequence secSeq = DOTween.Sequence();
+        Sequence sequenceEscape = DOTween.Sequence();
 
-        secSeq
+        sequenceEscape
         .Append
         (
             transform.DOMoveY(0, 0.4f)
@@ -204,7 +204,7 @@ public class Togemodokin : EnemyOneHp
         {
             secEscape = (data.positionXStanby - transform.position.x) * 0.125f;
 
-            secSeq
+            sequenceEscape
             .Append
             (
                 transform.DOMoveX(
@@ -219,7 +219,7 @@ public class Togemodokin : EnemyOneHp
         {
             secEscape = (transform.position.x + data.positionXStanby) * 0.125f;
 
-            secSeq
+            sequenceEscape
             .Append
             (
                 transform.DOMoveX(
