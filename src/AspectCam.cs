@@ -10,7 +10,7 @@ public class AspectCam : MonoBehaviour
     {
         // Both ratios are height over width. If the target is taller than the screen, the view is
         // narrowed and centred; otherwise it is shortened and centred.
-        var targetRatio = (float)Screen.height / (float)Screen.width;
+        var targetRatio = (float)Screen.height / Screen.width;
         var targetAspect = this.height / this.width;
         this.cam = GetComponent<Camera>();
         this.cam.orthographicSize = 5f;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Boss stage. On finish the boss plays its finish tween; every stage except 22 then waits
@@ -41,7 +42,7 @@ public class BossStageManager : StageManager
             s.AppendInterval(secFinishInterval).Append(PanelBlack.DOFade(1f, secPanelFadeInAndOut))
             .OnComplete(() => 
             {
-                UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+                SceneManager.LoadScene(1);
             });
         }
     }

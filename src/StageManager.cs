@@ -67,7 +67,7 @@ public abstract class StageManager : MonoBehaviour
         if (objectPlayer.ReturnPlayerHP() == 3 && !isTutorial)
         {
             Data.Instance.arraySpecialClear[stageNumber - 1] = true;
-            List<bool> tmpList = new List<bool>(); ;
+            List<bool> tmpList = new List<bool>();
             tmpList.AddRange(Data.Instance.arraySpecialClear);
             SaveData.SetList(Data.KEY_SPECIALCLEAR, tmpList);
             SaveData.Save();
