@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 namespace Example
 {
-    // The build's scene list, as shared/PLAN.md maps it, and the menu scenes.
+    // The build's scene list and the menu scenes.
     static class Scenes
     {
         public const int ManagerSceneIndex = 26;
